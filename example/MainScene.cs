@@ -5,15 +5,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>
-/// Scene "Main" as the editor would hold it: the objects, the prefabs and the values of the public fields. Art and
-/// sound are blank placeholders.
-/// </summary>
+// Scene "Main" as the editor would hold it: the objects, the prefabs and the values of the public fields. Art and
+// sound are blank placeholders.
 public static class MainScene
 {
-    /// <summary>
-    /// Registers the scene, so that GameManager.restartGame can load it again, and loads it in one frame.
-    /// </summary>
+    // Registers the scene, so that GameManager.restartGame can load it again, and loads it in one frame.
     public static void Load()
     {
         SceneManager.builders["Main"] = Build;
@@ -49,9 +45,7 @@ public static class MainScene
         return label;
     }
 
-    /// <summary>
-    /// A gun held 0.8 above its owner's feet; its bullets fly along the gun, from the muzzle 0.4 ahead.
-    /// </summary>
+    // A gun held 0.8 above its owner's feet; its bullets fly along the gun, from the muzzle 0.4 ahead.
     static WeaponManager Gun(Transform owner, Transform prefabs, bool isPlayer)
     {
         var weaponManager = Add<WeaponManager>("WeaponManager", owner, 0, 0.8f);
@@ -167,9 +161,7 @@ public static class MainScene
         return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
     }
 
-    /// <summary>
-    /// One line of what the screen shows.
-    /// </summary>
+    // One line of what the screen shows.
     public static string Describe()
     {
         GameManager game = GameManager.instance;

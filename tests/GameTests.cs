@@ -5,9 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Each test builds scene "Main" with the start's class, presses and touches as the start does and reads the game's objects.
-/// </summary>
+// Each test builds scene "Main" with the start's class, then presses and touches as the start does.
 public class GameTests
 {
     readonly StringWriter log = new StringWriter();
@@ -28,20 +26,20 @@ public class GameTests
     static float Gun => Player.weaponMngr.transform.localRotation.eulerAngles.z;
     int Count(string line) => Regex.Matches(log.ToString(), Regex.Escape(line)).Count;
 
-    static void Wait(float seconds)
+    static void Wait(float seconds) => Until(() => false, (int)(seconds * 60));
+
+    static void Until(Func<bool> done, int frames = 600)
     {
-        for (int i = 0; i < seconds * 60; i++)
+        for (int i = 0; i < frames && !done(); i++)
         {
             PlayerLoop.Frame();
         }
     }
 
-    static void Until(Func<bool> done)
+    static void Press()
     {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            PlayerLoop.Frame();
-        }
+        Game.pressedStartBTN();
+        PlayerLoop.Frame();
     }
 
     static void Tap()
@@ -50,44 +48,34 @@ public class GameTests
         PlayerLoop.Frame();
     }
 
-    static void StartAndLand()
+    static void Land()
     {
-        Game.pressedStartBTN();
-        PlayerLoop.Frame();
         Until(() => Sight.activeSelf);
     }
 
-    /// <summary>
-    /// Waits for the enemy to arrive, then for the sweep to point the gun at the target, and touches.
-    /// </summary>
+    // Waits for the enemy to arrive, then for the sweep to point the gun at the part, and touches.
     static void AimAndTap(string part)
     {
         Wait(0.4f);
-        Transform target = CurrentEnemy.transform.Find(part);
-        Vector3 d = target.position - Player.weaponMngr.transform.position;
-        float want = MathF.Atan2(d.y, MathF.Abs(d.x)) * 180 / MathF.PI, step = Player.aimSpeed * Time.deltaTime, last = 360;
+        Vector3 d = CurrentEnemy.transform.Find(part).position - Player.weaponMngr.transform.position;
+        float want = MathF.Atan2(d.y, MathF.Abs(d.x)) * 180 / MathF.PI, last = 360;
         Until(() =>
         {
             bool rising = Gun > last;
             last = Gun;
-            return rising && MathF.Abs(Gun + step - want) <= step / 2;
+            return rising && MathF.Abs(Gun + 1 - want) <= 0.5f;
         });
         Tap();
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");
-    }
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");
 
     [Fact]
     public void StartRun()
     {
+        Press();
         Game.pressedStartBTN();
-        PlayerLoop.Frame();
-        Game.pressedStartBTN();
-        Assert.False(UI.pressPlayBTN.activeSelf);
-        Assert.False(UI.txtTapToPlay.gameObject.activeSelf);
+        Assert.False(UI.pressPlayBTN.activeSelf || UI.txtTapToPlay.gameObject.activeSelf);
         Assert.True(UI.score.gameObject.activeSelf);
         Assert.Equal("0", UI.score.text);
         Assert.Equal(1, Count("sound: music"));
@@ -118,11 +106,10 @@ public class GameTests
     [Fact]
     public void ClimbAndNextEnemy()
     {
-        Game.pressedStartBTN();
-        PlayerLoop.Frame();
+        Press();
         Assert.Equal(180, Player.transform.rotation.eulerAngles.y, 1);
         Assert.False(Sight.activeSelf);
-        Until(() => Sight.activeSelf);
+        Land();
         Assert.Equal(Game.allstairs[0].steps.Count + 1, Count("sound: climb"));
         Near(Game.allstairs[0].lastStep.standingPoint.position, Player.transform.position);
         Assert.Equal(0, Player.transform.rotation.eulerAngles.y, 1);
@@ -136,18 +123,20 @@ public class GameTests
     [Fact]
     public void Aim()
     {
-        StartAndLand();
+        Press();
+        Land();
         var angles = Enumerable.Range(0, 150).Select(_ => { PlayerLoop.Frame(); return Gun; }).ToList();
-        int top = angles.IndexOf(angles.Max()), bottom = angles.IndexOf(0, top);
+        int top = angles.IndexOf(angles.Max());
         Assert.InRange(angles[top], 60, 62);
-        Assert.True(bottom > top);
+        Assert.True(angles.IndexOf(0, top) > top);
         Assert.True(angles.Last() > 10);
     }
 
     [Fact]
     public void Shoot()
     {
-        StartAndLand();
+        Press();
+        Land();
         GameObject flare = Player.weaponMngr.weapons[0].myMuzzleFlare.gameObject;
         Tap();
         Assert.True(flare.activeSelf);
@@ -159,16 +148,16 @@ public class GameTests
     }
 
     [Fact]
-    public void Kill()
+    public void KillScoresOnce()
     {
-        StartAndLand();
+        Press();
+        Land();
         Enemy enemy = CurrentEnemy;
         AimAndTap("Body");
         Until(() => UI.score.text != "0");
-        Assert.Equal("1", UI.score.text);
-        Assert.Equal(1, Count("sound: killed enemy"));
         enemy.die(true);
         Assert.Equal("1", UI.score.text);
+        Assert.Equal(1, Count("sound: killed enemy"));
         Assert.Null(enemy.weaponMngr.weapons[0].transform.parent);
         Wait(2);
         Assert.True(enemy.transform.position.y < -50);
@@ -181,12 +170,12 @@ public class GameTests
     [Fact]
     public void Headshot()
     {
-        StartAndLand();
+        Press();
+        Land();
         AimAndTap("Head");
         Until(() => UI.score.text != "0");
         Assert.Equal("3", UI.score.text);
-        Assert.True(UI.flashOverlay.gameObject.activeSelf);
-        Assert.True(UI.headShot.gameObject.activeSelf);
+        Assert.True(UI.flashOverlay.gameObject.activeSelf && UI.headShot.gameObject.activeSelf);
         Assert.Equal(1, Count("sound: headshot"));
         Wait(0.2f);
         Assert.False(UI.flashOverlay.gameObject.activeSelf);
@@ -196,15 +185,17 @@ public class GameTests
     }
 
     [Fact]
-    public void MissAndGameOver()
+    public void MissAndGameOverKeepsAHigherBest()
     {
         PlayerPrefs.SetInt("highscore", 5);
-        StartAndLand();
+        Press();
+        Land();
         Tap();
         Until(() => Count("Ryze.oShowAd") > 0);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<Projectile>(), p => !p.isPlayerProjectile);
         Assert.Equal(1, Count("sound stopped: music"));
         Assert.False(UI.score.gameObject.activeSelf);
+        float cameraY = CameraController.instance.transform.position.y;
         Wait(0.3f);
         Assert.Equal(1, Count("sound: died"));
         Wait(1.2f);
@@ -212,16 +203,18 @@ public class GameTests
         Assert.Equal("Score: 0", UI.currentScoreGameOverText.text);
         Assert.Equal("Best: 5", UI.bestScoreText.text);
         Assert.True(Player.transform.position.y < -50);
+        Assert.Equal(cameraY, CameraController.instance.transform.position.y);
     }
 
     [Fact]
-    public void RestartKeepsBestScore()
+    public void RestartKeepsTheBestScore()
     {
         PlayerPrefs.SetInt("highscore", 0);
-        StartAndLand();
+        Press();
+        Land();
         AimAndTap("Body");
         Until(() => UI.score.text == "1");
-        Until(() => Sight.activeSelf);
+        Land();
         Tap();
         Wait(3);
         Assert.Equal("Best: 1", UI.bestScoreText.text);
@@ -230,7 +223,8 @@ public class GameTests
         Wait(0.05f);
         Assert.NotSame(old, Game);
         Assert.True(UI.pressPlayBTN.activeSelf);
-        StartAndLand();
+        Press();
+        Land();
         Tap();
         Wait(3);
         Assert.Equal("Score: 0", UI.currentScoreGameOverText.text);
@@ -238,28 +232,25 @@ public class GameTests
     }
 
     [Fact]
-    public void CameraFollowsUntilGameOver()
+    public void CameraFollows()
     {
         Transform camera = CameraController.instance.transform;
-        StartAndLand();
+        Press();
+        Land();
         Wait(1);
         Assert.Equal(Player.transform.position.y + 2, camera.position.y, 1);
         Assert.Equal(0, camera.position.x);
         Assert.Equal(-10, camera.position.z, 2);
-        Tap();
-        Until(() => Count("Ryze.oShowAd") > 0);
-        float y = camera.position.y;
-        Wait(1);
-        Assert.Equal(y, camera.position.y);
     }
 
     [Fact]
     public void OnlyAShotThatHitsNothingEndsTheRunAfterFourSeconds()
     {
-        StartAndLand();
+        Press();
+        Land();
         AimAndTap("Body");
         Until(() => UI.score.text == "1");
-        Until(() => Sight.activeSelf);
+        Land();
         foreach (var bounds in UnityEngine.Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.tag == "Bounds"))
         {
             bounds.gameObject.SetActive(false);

@@ -19,18 +19,14 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        /// <summary>
-        /// Stops every tween with that id where it is.
-        /// </summary>
+        // Stops every tween with that id where it is.
         public static void Pause(object id)
         {
             Tween.tweens.RemoveAll(t => Equals(t.id, id));
         }
     }
 
-    /// <summary>
-    /// Changes its target a little on every frame. begin reads the start value and gives the setter for a progress of 0..1.
-    /// </summary>
+    // Changes its target a little on every frame. begin reads the start value and gives the setter for a progress of 0..1.
     public class Tween
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
@@ -74,9 +70,7 @@ namespace DG.Tweening
             return tween;
         }
 
-        /// <summary>
-        /// The target jumps to the given value now and the tween runs back to the value it had.
-        /// </summary>
+        // The target jumps to the given value now and the tween runs back to the value it had.
         public Tween From()
         {
             float had = get();
@@ -166,9 +160,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        /// <summary>
-        /// Moves to endValue in numJumps hops, each rising jumpPower.
-        /// </summary>
+        // Moves to endValue in numJumps hops, each rising jumpPower.
         public static Tween DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             return new Tween(t, duration, () =>
@@ -178,9 +170,7 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>
-        /// Turns by endValue about the local axes, added to the rotation it had.
-        /// </summary>
+        // Turns by endValue about the local axes, added to the rotation it had.
         public static Tween DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
             return new Tween(t, duration, () =>

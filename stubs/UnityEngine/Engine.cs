@@ -12,9 +12,7 @@ namespace UnityEngine
     {
         public string name;
 
-        /// <summary>
-        /// Copies the object's hierarchy and components. Fields that point inside it point at the copies.
-        /// </summary>
+        // Copies the object's hierarchy and components. Fields that point inside it point at the copies.
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -186,9 +184,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        /// <summary>
-        /// Setting it keeps the world position and rotation.
-        /// </summary>
+        // Setting it keeps the world position and rotation.
         public Transform parent
         {
             get => parentTransform;
@@ -249,9 +245,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>
-        /// Set by the start; a touch lasts one frame, so it is always in its first phase.
-        /// </summary>
+        // Set by the start; a touch lasts one frame, so it is always in its first phase.
         public static int touchCount;
 
         public static Touch GetTouch(int index) => new Touch();
@@ -267,9 +261,7 @@ namespace UnityEngine
         Began
     }
 
-    /// <summary>
-    /// The frame loop: Start, Update, due Invokes, coroutines, physics, then pending destroys and scene loads.
-    /// </summary>
+    // The frame loop: Start, Update, due Invokes, coroutines, physics, then pending destroys and scene loads.
     public static class PlayerLoop
     {
         internal static List<GameObject> objects = new List<GameObject>();
@@ -351,9 +343,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Moves each simulated body, then tells its scripts of each collider it has begun to overlap.
-        /// </summary>
+        // Moves each simulated body, then tells its scripts of each collider it has begun to overlap.
         static void Physics()
         {
             var colliders = Object.FindObjectsOfType<BoxCollider2D>();

@@ -18,9 +18,7 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-        /// <summary>
-        /// Turns a's direction toward b's and scales its length toward b's, both by t.
-        /// </summary>
+        // Turns a's direction toward b's and scales its length toward b's, both by t.
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
         {
             t = Math.Clamp(t, 0, 1);
@@ -70,9 +68,7 @@ namespace UnityEngine
             return U(N.Quaternion.CreateFromRotationMatrix(new N.Matrix4x4(r.X, r.Y, r.Z, 0, u.X, u.Y, u.Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1)));
         }
 
-        /// <summary>
-        /// The angles of Euler(x, y, z) that give this rotation, each in 0..360.
-        /// </summary>
+        // The angles of Euler(x, y, z) that give this rotation, each in 0..360.
         public Vector3 eulerAngles
         {
             get

@@ -14,9 +14,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>
-    /// There is no sound device: Play and Stop write a line naming the clip.
-    /// </summary>
+    // There is no sound device: Play and Stop write a line naming the clip.
     public class AudioSource : Component
     {
         public AudioClip clip;
@@ -32,9 +30,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Stands in for the Android bridge and the ad plug-in behind it: it shows no ad and writes a line naming the call.
-    /// </summary>
+    // Stands in for the Android bridge and the ad plug-in behind it: it shows no ad and writes a line naming the call.
     public class AndroidJavaClass
     {
         readonly string className;
@@ -97,9 +93,7 @@ namespace UnityEngine
             velocity = (Vector3)velocity + force;
         }
 
-        /// <summary>
-        /// Taken as an impulse of radians per second.
-        /// </summary>
+        // Taken as an impulse of radians per second.
         public void AddTorque(float torque)
         {
             angularVelocity += torque * 180 / MathF.PI;
@@ -111,9 +105,7 @@ namespace UnityEngine
         public bool isTrigger;
     }
 
-    /// <summary>
-    /// An axis-aligned box around its object's position.
-    /// </summary>
+    // An axis-aligned box around its object's position.
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
@@ -152,9 +144,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>
-        /// The scenes' builders, registered by the start; a load runs one at the end of the frame.
-        /// </summary>
+        // The scenes' builders, registered by the start; a load runs one at the end of the frame.
         public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string pending;
 
