@@ -302,7 +302,7 @@ namespace UnityEngine
             RunDue(ref routines);
             Physics();
             Input.touchCount = 0;
-            foreach (var d in destroys.Where(d => d.time <= Time.time + 1e-4f).ToList())
+            foreach (var d in destroys.Where(d => Due(d.time)).ToList())
             {
                 destroys.Remove(d);
                 Kill(d.obj);
@@ -323,16 +323,19 @@ namespace UnityEngine
             pending = new List<(MonoBehaviour, float, Action)>();
             foreach (var p in all.Where(p => !p.owner.gameObject.destroyed))
             {
-                if (p.time > Time.time + 1e-4f)
-                {
-                    pending.Add(p);
-                }
-                else
+                if (Due(p.time))
                 {
                     p.run();
                 }
+                else
+                {
+                    pending.Add(p);
+                }
             }
         }
+
+        // Allows for the rounding of frame times.
+        static bool Due(float time) => time <= Time.time + 1e-4f;
 
         static void Kill(GameObject obj)
         {
