@@ -59,12 +59,9 @@ public static class MainScene
         weapon.myMuzzleFlare.gameObject.SetActive(false);
         var bullet = Add<Projectile>("Bullet", prefabs);
         bullet.isPlayerProjectile = isPlayer;
-        bullet.speed = 1080;
+        bullet.speed = 18;
         bullet.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-        if (isPlayer)
-        {
-            Box(bullet.gameObject, 0.1f, 0.1f, false);
-        }
+        Box(bullet.gameObject, 0.1f, 0.1f, false);
         weapon.bulletPrefab = bullet.gameObject;
         weaponManager.weapons = new[] { weapon };
         return weaponManager;

@@ -30,18 +30,21 @@ public class Projectile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        myRB.velocity = transform.up * Time.deltaTime * speed;
+        myRB.velocity = transform.up * speed;
     }
 
 
     /// <summary>
-    /// Touching a step ends the run.
+    /// A player shot touching a step ends the run.
     /// </summary>
     void OnCollisionEnter2D(Collision2D coll)
     {
         if (coll.gameObject.tag == "Step")
         {
-            GameManager.instance.lost();
+            if (isPlayerProjectile == true)
+            {
+                GameManager.instance.lost();
+            }
             Destroy(this.gameObject);
         }
     }
@@ -50,17 +53,20 @@ public class Projectile : MonoBehaviour
     {
         if (other.tag.Equals("Bounds"))
         {
-            GameManager.instance.lost();
+            if (isPlayerProjectile == true)
+            {
+                GameManager.instance.lost();
+            }
             Destroy(this.gameObject);
         }
         // Enemy and head colliders sit on child objects, so the Enemy component is taken from the
-        // parent.
-        if (other.tag.Equals("Enemy"))
+        // parent. Only player shots hit them.
+        if (isPlayerProjectile == true && other.tag.Equals("Enemy"))
         {
             other.transform.parent.GetComponent<Enemy>().die(false);
             Destroy(this.gameObject);
         }
-        if (other.tag.Equals("Headshot"))
+        if (isPlayerProjectile == true && other.tag.Equals("Headshot"))
         {
             other.transform.parent.GetComponent<Enemy>().die(true);
             Destroy(this.gameObject);

@@ -200,6 +200,7 @@ public class GameTests
         Assert.Equal(1, Count("sound: died"));
         Wait(1.2f);
         Assert.True(UI.gameOverUI.activeSelf);
+        Assert.Equal(1, Count("Ryze.oShowAd"));
         Assert.Equal("Score: 0", UI.currentScoreGameOverText.text);
         Assert.Equal("Best: 5", UI.bestScoreText.text);
         Assert.True(Player.transform.position.y < -50);
