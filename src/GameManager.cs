@@ -144,9 +144,9 @@ public class GameManager : MonoBehaviour
             stairPos = highestStair.lastStep.topRight.position;
             stairPos.x = firstStairSpawnPoint.position.x;
         }
-        GameObject instance = Instantiate(stairTemplate, stairPos, Quaternion.identity);
+        GameObject stairObj = Instantiate(stairTemplate, stairPos, Quaternion.identity);
 
-        Stair stair = instance.GetComponent<Stair>();
+        Stair stair = stairObj.GetComponent<Stair>();
         // Sorting order is -indexOfStair, so each higher stair draws behind the one below.
         stair.generateSteps(colorsToCycle[colorIndex], -indexOfStair);
 
@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
         // right-direction.
         if (rightOrLeft == -1)
         {
-            instance.transform.localScale = new Vector3(-1, 1, 1);
+            stairObj.transform.localScale = new Vector3(-1, 1, 1);
             stair.isRightDirectionStair = true;
 
         }
